@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Shield : MonoBehaviour
+{
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        // Runs before the tag check, so damageT is null for colliders without a DamageDealer.
+        DamageDealer damageT = collision.GetComponent<DamageDealer>();
+        if (collision.CompareTag("Enemy_Projectile"))
+        {
+            Destroy(gameObject);
+            damageT.Hit();
+        }
+    }
+}
