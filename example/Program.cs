@@ -92,7 +92,7 @@ public static class Program
             status.Append($" | shot: {shot.GetComponent<SpriteRenderer>().sprite.name} x{shot.transform.localScale.x} damage {shot.GetComponent<DamageDealer>().GetDamage()}");
             status.Append($" | on screen: {Counted(Engine.Active<Collider2D>().Where(c => OnScreen(c.transform)).Select(c => c.CompareTag("Enemy_Projectile") ? "enemy shot" : c.name.StartsWith("Enemy") ? "enemy" : c.name))}");
             AudioSource itemSound = GameObject.Find("ItemSoundManager").GetComponent<AudioSource>();
-            status.Append($"\nitem sound at {itemSound.volume:0.0}{(itemSound.isPlaying ? "" : " (stopped)")} | camera at {Camera.main.transform.position}");
+            status.Append($"\nitem sound at {itemSound.volume:0.0}{(itemSound.isPlaying ? "" : " (stopped)")} | effects {GameObject.Find("Effects").transform.childCount} | camera at {Camera.main.transform.position}");
             status.Append($" | background offset {UnityEngine.Object.FindObjectOfType<SpriteScroller>().GetComponent<SpriteRenderer>().material.mainTextureOffset}");
         }
         foreach (TextMeshProUGUI text in Engine.Active<TextMeshProUGUI>().Where(t => Visible(t.transform)))
@@ -122,12 +122,12 @@ public static class Program
         return Math.Abs(offset.x) <= view.orthographicSize * view.aspect && Math.Abs(offset.y) <= view.orthographicSize;
     }
 
-    /// <summary>Nothing under a parent of scale 0 is seen.</summary>
+    /// <summary>Nothing under a parent of scale (nearly) 0 is seen.</summary>
     static bool Visible(Transform transform)
     {
         for (; transform != null; transform = transform.parent)
         {
-            if (transform.localScale.x == 0)
+            if (transform.localScale.x < 0.001f)
             {
                 return false;
             }
