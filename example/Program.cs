@@ -61,6 +61,11 @@ public static class Program
                     return false;
             }
         }
+        catch (System.Reflection.TargetInvocationException e)
+        {
+            // A button whose script fails: the engine logs it and goes on.
+            Console.Error.WriteLine(e.InnerException);
+        }
         catch (Exception e) when (e is IndexOutOfRangeException or FormatException or ArgumentException or NullReferenceException or System.Reflection.TargetParameterCountException)
         {
             return false;

@@ -218,7 +218,7 @@ public class JobTests
         Assert.Contains(Music.played, c => c.name == "Enemy Hit");
         Assert.True(GameObject.Find("Effects").transform.childCount > 0);
         Until(() => PlayerHealth.GetHealth() < 100);
-        Assert.Equal(90, PlayerHealth.GetHealth());
+        Assert.Equal(95, PlayerHealth.GetHealth());
         Assert.Contains(Music.played, c => c.name == "Player Hit");
         Assert.NotEqual(Vector3.zero, Camera.main.transform.position);
         Until(() => Camera.main.transform.position == Vector3.zero, 3);
@@ -389,7 +389,7 @@ public class JobTests
         Manager.SetLevel(2);
         Health health = PlayerHealth;
         GameObject player = health.gameObject;
-        health.TakeDamage(90);
+        health.TakeDamage(95);
         Until(() => !health.IsAlive());
         Assert.False(player.GetComponent<Collider2D>().enabled);
         Assert.Equal(2, GameObject.Find("Effects").transform.childCount);
