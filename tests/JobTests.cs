@@ -64,6 +64,13 @@ public class JobTests
         return Enumerable.Range(0, parent.childCount).Select(parent.GetChild).ToArray();
     }
 
+    /// <summary>An enemy or an enemy shot that touches the beam (radius 4) at that center.</summary>
+    static bool InBeam(Collider2D collider, Vector2 center)
+    {
+        return collider.gameObject.layer is Scenes.EnemyLayer or Scenes.EnemyShotLayer
+            && Vector2.MoveTowards(collider.transform.position, center, 4 + collider.radius) == center;
+    }
+
     static T Field<T>(object target, string name)
     {
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -183,6 +190,7 @@ public class JobTests
         Until(() => !first.activeSelf, 3);
         Assert.Equal(new Vector3(5.5f, 4, 0), first.transform.position);
         Until(() => Enemies.Any(e => e.transform.position == new Vector3(3, 3, 0)), 10);
+        Until(() => Enemies.Any(e => e.transform.position == new Vector3(-2, 5, 0)), 10);
     }
 
     [Fact]
@@ -229,7 +237,8 @@ public class JobTests
     {
         StartGame();
         Do("fire on");
-        Until(() => Manager.killCount == 2);
+        Until(() => Manager.killCount == 2 || Children("ItemManager").Length > 0);
+        Assert.Equal(2, Manager.killCount);
         Do("wait 0.2");
         GameObject healthUp = Children("ItemManager").Single().gameObject;
         Assert.Equal(("HealthUp", new Vector2(0, -8)), (healthUp.name, healthUp.GetComponent<Rigidbody2D>().velocity));
@@ -237,7 +246,8 @@ public class JobTests
         healthUp.transform.position = GameObject.Find("Player").transform.position;
         Engine.Frame();
         Assert.Equal(90, PlayerHealth.GetHealth());
-        Until(() => Manager.killCount == 4);
+        Until(() => Manager.killCount == 4 || Children("ItemManager").Length > 0);
+        Assert.Equal(4, Manager.killCount);
         Do("wait 0.2");
         GameObject powerUp = Children("ItemManager").Single().gameObject;
         Assert.Equal("PowerUp", powerUp.name);
@@ -266,17 +276,19 @@ public class JobTests
             Assert.Equal(stack, Bar("Ultimate Slider").value);
             Assert.Null(GameObject.Find("Beam"));
         }
+        Until(() => Engine.Active<Collider2D>().Any(c => c.CompareTag("Enemy_Projectile") && InBeam(c, new Vector2(0, 3))), 5);
         Do("press R");
+        float start = Time.time;
         GameObject beam = GameObject.Find("Beam");
         Assert.Equal(new Vector3(0, 3, 0), beam.transform.position);
+        Assert.DoesNotContain(Engine.Active<Collider2D>(), c => InBeam(c, beam.transform.position));
         Assert.Equal(GameObject.Find("Player").transform, beam.transform.parent);
         Do("move 1 0", "wait 0.5");
         Assert.Equal(GameObject.Find("Player").transform.position.x, beam.transform.position.x);
         Until(() => Manager.killCount > 0, 3.3f);
-        // Nothing of the enemy's side is left inside the beam's reach.
-        Assert.DoesNotContain(Engine.Active<Collider2D>(), c => c.gameObject.layer >= Scenes.EnemyLayer && c.gameObject.layer <= Scenes.EnemyShotLayer
-            && Vector2.MoveTowards(c.transform.position, beam.transform.position, 4 + c.radius) == (Vector2)beam.transform.position);
+        Assert.DoesNotContain(Engine.Active<Collider2D>(), c => InBeam(c, beam.transform.position));
         Until(() => !beam.activeSelf, 4);
+        Assert.Equal(4, Time.time - start, 1);
         Assert.Equal(0, ultimate.GetUlitmateStack());
     }
 
@@ -394,6 +406,7 @@ public class JobTests
         Assert.False(player.GetComponent<Collider2D>().enabled);
         Assert.Equal(2, GameObject.Find("Effects").transform.childCount);
         Do("wait 1.5");
+        Assert.Equal(0, GameObject.Find("Effects").transform.childCount);
         Assert.NotEqual(Vector3.zero, Camera.main.transform.position);
         Assert.Equal("Main Game Scene", Scene);
         Do("wait 0.6");
