@@ -33,7 +33,7 @@ public static class Program
         Engine.Run(0.05f);
     }
 
-    /// <summary>Runs one command; a key, button or input takes one frame, wait S takes S seconds.</summary>
+    /// <summary>Runs one command: a key, button or input takes its frame and one more; wait S takes S seconds.</summary>
     public static bool Execute(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
