@@ -96,8 +96,9 @@ public static class Program
             status.Append($"\nplayer: {player.GetComponent<SpriteRenderer>().sprite.name} at {player.transform.position} HP {health.GetHealth()}/{health.GetMaxHealth()}{(health.IsAlive() ? "" : " dead")}");
             status.Append($" | shot: {shot.GetComponent<SpriteRenderer>().sprite.name} x{shot.transform.localScale.x} damage {shot.GetComponent<DamageDealer>().GetDamage()}");
             status.Append($" | on screen: {Counted(Engine.Active<Collider2D>().Where(c => OnScreen(c.transform)).Select(c => c.CompareTag("Enemy_Projectile") ? "enemy shot" : c.name.StartsWith("Enemy") ? "enemy" : c.name))}");
+            Transform effects = GameObject.Find("Effects").transform;
             AudioSource itemSound = GameObject.Find("ItemSoundManager").GetComponent<AudioSource>();
-            status.Append($"\nitem sound at {itemSound.volume:0.0}{(itemSound.isPlaying ? "" : " (stopped)")} | effects {GameObject.Find("Effects").transform.childCount} | camera at {Camera.main.transform.position}");
+            status.Append($"\nitem sound at {itemSound.volume:0.0}{(itemSound.isPlaying ? "" : " (stopped)")} | effects at {Counted(Enumerable.Range(0, effects.childCount).Select(i => effects.GetChild(i).position.ToString()))} | camera at {Camera.main.transform.position}");
             status.Append($" | background offset {UnityEngine.Object.FindObjectOfType<SpriteScroller>().GetComponent<SpriteRenderer>().material.mainTextureOffset}");
         }
         foreach (TextMeshProUGUI text in Engine.Active<TextMeshProUGUI>().Where(t => Visible(t.transform)))

@@ -63,7 +63,7 @@ public class EnemyAttack : MonoBehaviour
     public void SetFiringRateEnd(float value)
     {
         // This subtracts from the upper bound instead of setting it. Each call shortens the
-        // longest wait between shots.
-        firingRateEnd -= value;
+        // longest wait between shots, down to firingRateStart.
+        firingRateEnd = Mathf.Max(firingRateStart, firingRateEnd - value);
     }
 }

@@ -21,7 +21,7 @@ public class Health : MonoBehaviour
     private void Awake()
     {
         gameManager = FindObjectOfType<GameManager>();
-        hitEffect= FindObjectOfType<HitEffect>();
+        hitEffect= GetComponent<HitEffect>();
         cameraShake = FindObjectOfType<CameraShake>();
         uiManager = FindObjectOfType<UIManager>();
         levelManager = FindObjectOfType<LevelManager>();
@@ -64,7 +64,11 @@ public class Health : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
-        
+            // A dead ship takes no more damage, so Die runs once.
+            if (health <= 0)
+            {
+                return;
+            }
             health -= damage;
             // Health is clamped at zero before Die runs.
             if (health <= 0)

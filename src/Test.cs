@@ -19,6 +19,6 @@ public class Test : MonoBehaviour
 
         Screen.fullScreen = false;
         Screen.SetResolution(width, height, false);
-        Screen.SetResolution(width, height, true);
+        Screen.SetResolution(width, height, false);
     }
 }

@@ -120,6 +120,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
         public static int Clamp(int value, int min, int max) => Math.Max(min, Math.Min(max, value));
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     public static class Random

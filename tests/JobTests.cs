@@ -223,8 +223,10 @@ public class JobTests
         Assert.Equal(("000000100", 1), (Text("Score"), Manager.expKillCount));
         Health killed = Children("EnemySpawner").Select(t => t.GetComponent<Health>()).Single(h => h.GetHealth() == 0);
         Assert.False(killed.gameObject.activeSelf);
+        killed.TakeDamage(10);
+        Assert.Equal((1, 1), (Manager.killCount, Manager.expKillCount));
         Assert.Contains(Music.played, c => c.name == "Enemy Hit");
-        Assert.True(GameObject.Find("Effects").transform.childCount > 0);
+        Assert.Contains(Children("Effects"), e => e.position == killed.transform.position);
         Until(() => PlayerHealth.GetHealth() < 100);
         Assert.Equal(95, PlayerHealth.GetHealth());
         Assert.Contains(Music.played, c => c.name == "Player Hit");
@@ -312,6 +314,13 @@ public class JobTests
         Assert.Equal(1, Manager.level);
         Do("click SelectItemButton 0", "wait 0.3");
         Assert.Equal((Vector3.zero, 1f), (Panel.transform.localScale, Time.timeScale));
+        for (int level = 2; level <= 3; level++)
+        {
+            Manager.SetExpKillCount((int)Manager.expRequire);
+            Do("wait 0.3", "click SelectItemButton 0");
+        }
+        Assert.Equal(3, Manager.level);
+        Assert.All(GameObject.Find("EnemySpawner").GetComponentsInChildren<EnemyAttack>(), a => Assert.Equal(0.5f, Field<float>(a, "firingRateEnd")));
     }
 
     [Fact]
