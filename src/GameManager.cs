@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
     public float expRequire = 20;
     public int maxLevel = 5;
     public bool isFindLevelUpEvent;
-    List<GameObject> enemyPrefab = new List<GameObject>();
+    List<GameObject> enemyObjects = new List<GameObject>();
 
     int randomIndex;
     public int[] temp = new int[3];
@@ -136,13 +136,13 @@ public class GameManager : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().name == "Main Game Scene")
         {
-             enemyPrefab.Clear();
+             enemyObjects.Clear();
              // All spawned enemies, pooled and unpooled, are children of EnemySpawner. childCount
              // is cached here for PlusEnemyAttckRate.
              childCount = GameObject.Find("EnemySpawner").transform.childCount;
             for (int i = 0; i < childCount; i++)
             {
-                enemyPrefab.Add(GameObject.Find("EnemySpawner").transform.GetChild(i).gameObject);
+                enemyObjects.Add(GameObject.Find("EnemySpawner").transform.GetChild(i).gameObject);
             }
         }
     }
@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().name == "Game Over")
         {
-            enemyPrefab.Clear();
+            enemyObjects.Clear();
         }
     }
 
@@ -160,7 +160,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < childCount; i++)
         {
             // Each level-up lowers every enemy's firingRateEnd by 0.5.
-            enemyPrefab[i].GetComponent<EnemyAttack>().SetFiringRateEnd(0.5f);
+            enemyObjects[i].GetComponent<EnemyAttack>().SetFiringRateEnd(0.5f);
         }
     }
 
