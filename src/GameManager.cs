@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
             temp[i] = randomIndex;
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < temp.Length; i++)
         {
             // The sprite order in selectlevelUpEventImage must match the cases in
             // PlayerLevelUpEventInfo.
@@ -452,7 +452,7 @@ public class GameManager : MonoBehaviour
     public void PlayerPowerUpClip()
     {
         // This mutes the music while the item sound plays, and AudioBackToDefault restores it to
-        // 0.2. ItemSoundManager must already have been found.
+        // gameVolume. ItemSoundManager must already have been found.
         audioSource.volume = 0;
         itemAudioSource.volume = 0.2f;
         if (itemAudioSource.isPlaying)
@@ -470,7 +470,7 @@ public class GameManager : MonoBehaviour
 
     public void AudioBackToDefault()
     {
-        audioSource.volume = 0.2f;
+        audioSource.volume = gameVolume;
         itemAudioSource.volume = 0;
     }
 
