@@ -4,12 +4,12 @@ public class Shield : MonoBehaviour
 {
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Runs before the tag check, so damageT is null for colliders without a DamageDealer.
-        DamageDealer damageT = collision.GetComponent<DamageDealer>();
+        // Runs before the tag check, so damageDealer is null for colliders without a DamageDealer.
+        DamageDealer damageDealer = collision.GetComponent<DamageDealer>();
         if (collision.CompareTag("Enemy_Projectile"))
         {
             Destroy(gameObject);
-            damageT.Hit();
+            damageDealer.Hit();
         }
     }
 }
