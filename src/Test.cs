@@ -5,13 +5,10 @@ public class Test : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Resolution[] resolutions = Screen.resolutions;
         Resolution currentResolution = Screen.currentResolution;
 
         int width = currentResolution.width / 2;
         int height = currentResolution.height / 2;
-
-        Rect r = new Rect(0,0, width, height);
 
         // Sets the window to half the current screen resolution, for example 960x540 on a
         // 1920x1080 display.

@@ -177,7 +177,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
-        public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720 }, currentResolution };
         public static int width { get; private set; }
         public static int height { get; private set; }
         public static bool fullScreen { get; set; }

@@ -99,22 +99,6 @@ namespace UnityEngine
         public override string ToString() => $"RGBA({r:0.00}, {g:0.00}, {b:0.00}, {a:0.00})";
     }
 
-    public struct Rect
-    {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public static class Mathf
     {
         public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
